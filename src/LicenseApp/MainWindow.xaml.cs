@@ -103,6 +103,7 @@ namespace LicenseApp
 
         private void UpdateButton_Click(object sender, RoutedEventArgs e)
         {
+            AutoUpdater.CheckForUpdateEvent -= AutoUpdaterOnCheckForUpdateEvent;
             AutoUpdater.Start("https://yourserver.example/update.xml");
         }
 
