@@ -104,7 +104,7 @@ namespace LicenseApp
         private void UpdateButton_Click(object sender, RoutedEventArgs e)
         {
             AutoUpdater.CheckForUpdateEvent -= AutoUpdaterOnCheckForUpdateEvent;
-            AutoUpdater.Start("https://yourserver.example/update.xml");
+            AutoUpdater.Start("https://raw.githubusercontent.com/YourUsername/YourRepo/main/update.xml");
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
